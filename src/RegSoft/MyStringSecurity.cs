@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Configuration;
 using System.IO;
 using System.Management;
 using System.Net;
@@ -178,7 +179,7 @@ namespace RegSoft
             {
                 if (MyStringSecurity.netDatatime == DateTime.Parse("2000-1-1"))
                 {
-                    webRequest = WebRequest.Create("http://www.time.ac.cn/timeflash.asp?user=flash");
+                    webRequest = WebRequest.Create(ConfigurationManager.AppSettings["StandardTimeUrl"]);
                     webRequest.Credentials = CredentialCache.DefaultCredentials;
                     webResponse = webRequest.GetResponse();
                     StreamReader streamReader = new StreamReader(webResponse.GetResponseStream(), Encoding.UTF8);
