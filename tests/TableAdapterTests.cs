@@ -59,7 +59,7 @@ namespace syvoVik.Tests
 
             Assert.Equal(new[] { pending }, Ids(table));
             Assert.Equal("pump 2 kW", table[0]["mtitle"].ToString().Replace("%key1%", table[0]["keyvalue"].ToString()));
-            Assert.Equal("12.50", table[0]["danjia"].ToString());
+            Assert.Equal(12.5m, table[0]["danjia"]);
             Assert.All(new[] { "pic1", "pic2", "pic3" }, column => Assert.True(table.Columns.Contains(column)));
         }
 

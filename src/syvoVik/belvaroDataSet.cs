@@ -73,28 +73,22 @@ namespace syvoVik.belvaroDataSetTableAdapters
 
         protected static object Scalar(string sql, params object[] values)
         {
-            using (NpgsqlCommand command = Command(sql, values))
-            {
-                command.Connection.Open();
-                try
-                {
-                    return command.ExecuteScalar();
-                }
-                finally
-                {
-                    command.Connection.Close();
-                }
-            }
+            return Run(sql, values, command => command.ExecuteScalar());
         }
 
         protected static int Execute(string sql, params object[] values)
+        {
+            return (int)Run(sql, values, command => command.ExecuteNonQuery());
+        }
+
+        private static object Run(string sql, object[] values, Func<NpgsqlCommand, object> run)
         {
             using (NpgsqlCommand command = Command(sql, values))
             {
                 command.Connection.Open();
                 try
                 {
-                    return command.ExecuteNonQuery();
+                    return run(command);
                 }
                 finally
                 {
