@@ -30,7 +30,7 @@ namespace syvoVik.Tests
         [Fact]
         public void FillByGivesOneResolutionsPositionsInIdOrder()
         {
-            int other = Db.AddResolution("800*600");
+            Db.AddResolution("800*600");
             int id = Db.AddResolution("1366*768");
             // An updated row is stored anew at the end of the table, so only ORDER BY keeps it first.
             Db.Run("UPDATE ScreenAbs SET x = x WHERE ID = (SELECT min(ID) FROM ScreenAbs WHERE ClassID = @p0)", id);
