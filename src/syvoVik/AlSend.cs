@@ -575,212 +575,223 @@ namespace syvoVik
             // 555, 556, 6, 666, 667, 7, 777, 778, 8, 9, 11 to 19, 20, 21; 10 is never used. A
             // dropdown is usually opened with clickFun, an option is picked with clickFun2, and
             // then a text box is clicked and filled.
-            switch (js)
+            try
             {
-                case 1:
-                    // Position rows are used by index 0 to 25, so the table for each resolution
-                    // must have at least 26 rows in the order these steps expect.
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[0]["x"].ToString()), int.Parse(this.abstb.Rows[0]["y"].ToString())));
-                    js++;
-                    break;
+                switch (js)
+                {
+                    case 1:
+                        // Position rows are used by index 0 to 25, so the table for each resolution
+                        // must have at least 26 rows in the order these steps expect.
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[0]["x"].ToString()), int.Parse(this.abstb.Rows[0]["y"].ToString())));
+                        js++;
+                        break;
 
-                case 2:
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[1]["x"].ToString()), int.Parse(this.abstb.Rows[1]["y"].ToString())));
-                    js = 222;
-                    break;
-                case 222:
-                    clickFun2(new Point(int.Parse(this.abstb.Rows[2]["x"].ToString()), int.Parse(this.abstb.Rows[2]["y"].ToString())));
-                    js = 223;
-                    break;
-                case 223:
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[3]["x"].ToString()), int.Parse(this.abstb.Rows[3]["y"].ToString())));
-                    // ActiveElement is whatever the click just focused, so the stored point must
-                    // land on the field meant to get this text.
-                    this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["pingpai"].ToString();//品牌
-                    js = 3;
-                    break;
+                    case 2:
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[1]["x"].ToString()), int.Parse(this.abstb.Rows[1]["y"].ToString())));
+                        js = 222;
+                        break;
+                    case 222:
+                        clickFun2(new Point(int.Parse(this.abstb.Rows[2]["x"].ToString()), int.Parse(this.abstb.Rows[2]["y"].ToString())));
+                        js = 223;
+                        break;
+                    case 223:
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[3]["x"].ToString()), int.Parse(this.abstb.Rows[3]["y"].ToString())));
+                        // ActiveElement is whatever the click just focused, so the stored point must
+                        // land on the field meant to get this text.
+                        this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["pingpai"].ToString();//品牌
+                        js = 3;
+                        break;
 
-                case 3:
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[4]["x"].ToString()), int.Parse(this.abstb.Rows[4]["y"].ToString())));
-                    this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["xinghao"].ToString();
-                    js++;
-                    break;
+                    case 3:
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[4]["x"].ToString()), int.Parse(this.abstb.Rows[4]["y"].ToString())));
+                        this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["xinghao"].ToString();
+                        js++;
+                        break;
 
-                case 4:
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[5]["x"].ToString()), int.Parse(this.abstb.Rows[5]["y"].ToString())));
-                    this.webBrowser.Document.ActiveElement.SetAttribute("value", "全新");
-                    js++;
-                    break;
+                    case 4:
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[5]["x"].ToString()), int.Parse(this.abstb.Rows[5]["y"].ToString())));
+                        this.webBrowser.Document.ActiveElement.SetAttribute("value", "全新");
+                        js++;
+                        break;
 
-                case 5:
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[6]["x"].ToString()), int.Parse(this.abstb.Rows[6]["y"].ToString())));
-                    js = 555;
-                    break;
-                case 555:
-                    clickFun2(new Point(int.Parse(this.abstb[7]["x"].ToString()), int.Parse(this.abstb[7]["y"].ToString())));
-                    js = 556;
-                    break;
-                case 556:
-                    clickFun(new Point(int.Parse(this.abstb[8]["x"].ToString()), int.Parse(this.abstb[8]["y"].ToString())));
-                    this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["leixing"].ToString();
-                    js = 6;
-                    break;
+                    case 5:
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[6]["x"].ToString()), int.Parse(this.abstb.Rows[6]["y"].ToString())));
+                        js = 555;
+                        break;
+                    case 555:
+                        clickFun2(new Point(int.Parse(this.abstb[7]["x"].ToString()), int.Parse(this.abstb[7]["y"].ToString())));
+                        js = 556;
+                        break;
+                    case 556:
+                        clickFun(new Point(int.Parse(this.abstb[8]["x"].ToString()), int.Parse(this.abstb[8]["y"].ToString())));
+                        this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["leixing"].ToString();
+                        js = 6;
+                        break;
 
-                case 6:
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[9]["x"].ToString()), int.Parse(this.abstb.Rows[9]["y"].ToString())));
-                    js = 666;
-                    break;
-                case 666:
-                    clickFun2(new Point(int.Parse(this.abstb[10]["x"].ToString()), int.Parse(this.abstb[10]["y"].ToString())));
-                    js = 667;
-                    break;
-                case 667:
-                    clickFun(new Point(int.Parse(this.abstb[11]["x"].ToString()), int.Parse(this.abstb[11]["y"].ToString())));
-                    this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["swcl"].ToString();
-                    js = 7;
-                    break;
-                case 7:
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[12]["x"].ToString()), int.Parse(this.abstb.Rows[12]["y"].ToString())));
-                    js = 777;
-                    break;
-                case 777:
-                    clickFun2(new Point(int.Parse(this.abstb[13]["x"].ToString()), int.Parse(this.abstb[13]["y"].ToString())));
-                    js = 778;
-                    break;
-                case 778:
-                    clickFun(new Point(int.Parse(this.abstb[14]["x"].ToString()), int.Parse(this.abstb[14]["y"].ToString())));
-                    this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["wlydgj"].ToString();
-                    js = 8;
-                    break;
-                case 8://别名
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[15]["x"].ToString()), int.Parse(this.abstb.Rows[15]["y"].ToString())));
-                    this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["bieming"].ToString();
-                    js++;
-                    break;
+                    case 6:
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[9]["x"].ToString()), int.Parse(this.abstb.Rows[9]["y"].ToString())));
+                        js = 666;
+                        break;
+                    case 666:
+                        clickFun2(new Point(int.Parse(this.abstb[10]["x"].ToString()), int.Parse(this.abstb[10]["y"].ToString())));
+                        js = 667;
+                        break;
+                    case 667:
+                        clickFun(new Point(int.Parse(this.abstb[11]["x"].ToString()), int.Parse(this.abstb[11]["y"].ToString())));
+                        this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["swcl"].ToString();
+                        js = 7;
+                        break;
+                    case 7:
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[12]["x"].ToString()), int.Parse(this.abstb.Rows[12]["y"].ToString())));
+                        js = 777;
+                        break;
+                    case 777:
+                        clickFun2(new Point(int.Parse(this.abstb[13]["x"].ToString()), int.Parse(this.abstb[13]["y"].ToString())));
+                        js = 778;
+                        break;
+                    case 778:
+                        clickFun(new Point(int.Parse(this.abstb[14]["x"].ToString()), int.Parse(this.abstb[14]["y"].ToString())));
+                        this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["wlydgj"].ToString();
+                        js = 8;
+                        break;
+                    case 8://别名
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[15]["x"].ToString()), int.Parse(this.abstb.Rows[15]["y"].ToString())));
+                        this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["bieming"].ToString();
+                        js++;
+                        break;
 
-                case 9:
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[16]["x"].ToString()), int.Parse(this.abstb.Rows[16]["y"].ToString())));
-                    this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["yt"].ToString();
-                    js = 11;
-                    break;
-                case 11:
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[17]["x"].ToString()), int.Parse(this.abstb.Rows[17]["y"].ToString())));
-                    this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["smcs"].ToString();
+                    case 9:
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[16]["x"].ToString()), int.Parse(this.abstb.Rows[16]["y"].ToString())));
+                        this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["yt"].ToString();
+                        js = 11;
+                        break;
+                    case 11:
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[17]["x"].ToString()), int.Parse(this.abstb.Rows[17]["y"].ToString())));
+                        this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["smcs"].ToString();
 
-                    js++;
-                    break;
+                        js++;
+                        break;
 
-                case 12:
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[18]["x"].ToString()), int.Parse(this.abstb.Rows[18]["y"].ToString())));
-                    this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["smcd"].ToString();
-                    js++;
-                    break;
+                    case 12:
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[18]["x"].ToString()), int.Parse(this.abstb.Rows[18]["y"].ToString())));
+                        this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["smcd"].ToString();
+                        js++;
+                        break;
 
-                case 13:
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[19]["x"].ToString()), int.Parse(this.abstb.Rows[19]["y"].ToString())));
-                    this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["skcc"].ToString();
-                    js++;
-                    break;
+                    case 13:
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[19]["x"].ToString()), int.Parse(this.abstb.Rows[19]["y"].ToString())));
+                        this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["skcc"].ToString();
+                        js++;
+                        break;
 
-                case 14:
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[20]["x"].ToString()), int.Parse(this.abstb.Rows[20]["y"].ToString())));
-                    this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["zdrld"].ToString();
-                    js++;
-                    break;
+                    case 14:
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[20]["x"].ToString()), int.Parse(this.abstb.Rows[20]["y"].ToString())));
+                        this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["zdrld"].ToString();
+                        js++;
+                        break;
 
-                case 15:
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[21]["x"].ToString()), int.Parse(this.abstb.Rows[21]["y"].ToString())));
-                    this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["zhongl"].ToString();
-                    js++;
-                    break;
+                    case 15:
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[21]["x"].ToString()), int.Parse(this.abstb.Rows[21]["y"].ToString())));
+                        this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["zhongl"].ToString();
+                        js++;
+                        break;
 
-                case 0x10:
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[22]["x"].ToString()), int.Parse(this.abstb.Rows[22]["y"].ToString())));
-                    this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["gonglv"].ToString();
-                    js++;
-                    break;
+                    case 0x10:
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[22]["x"].ToString()), int.Parse(this.abstb.Rows[22]["y"].ToString())));
+                        this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["gonglv"].ToString();
+                        js++;
+                        break;
 
-                case 0x11:
-                    // The content area is scrolled into view first, because the next stored points
-                    // belong to the page in that scrolled position.
-                    ob = this.webBrowser.Document.GetElementById("offer-content");
-                    if (ob == null) return;
-                    ob.ScrollIntoView(true);
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[23]["x"].ToString()), int.Parse(this.abstb.Rows[23]["y"].ToString())));
-                    js++;
-                    break;
+                    case 0x11:
+                        // The content area is scrolled into view first, because the next stored points
+                        // belong to the page in that scrolled position.
+                        ob = this.webBrowser.Document.GetElementById("offer-content");
+                        if (ob == null) return;
+                        ob.ScrollIntoView(true);
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[23]["x"].ToString()), int.Parse(this.abstb.Rows[23]["y"].ToString())));
+                        js++;
+                        break;
 
-                case 0x12://产品详情
-                    ob = this.webBrowser.Document.GetElementById("offer-content");
-                    if (ob == null) return;
-                    this.clickFun(new Point(int.Parse(this.abstb.Rows[24]["x"].ToString()), int.Parse(this.abstb.Rows[24]["y"].ToString())));
-                    ob.SetAttribute("InnerText", this.tmptb[this.rowNum]["mcontent"].ToString().Replace("%key1%", this.tmptb[this.rowNum]["keyvalue"].ToString()));
-                    js++;
-                    break;
+                    case 0x12://产品详情
+                        ob = this.webBrowser.Document.GetElementById("offer-content");
+                        if (ob == null) return;
+                        this.clickFun(new Point(int.Parse(this.abstb.Rows[24]["x"].ToString()), int.Parse(this.abstb.Rows[24]["y"].ToString())));
+                        ob.SetAttribute("InnerText", this.tmptb[this.rowNum]["mcontent"].ToString().Replace("%key1%", this.tmptb[this.rowNum]["keyvalue"].ToString()));
+                        js++;
+                        break;
 
-                case 0x13://发布
-                    ob1 = this.webBrowser.Document.GetElementById("bd_post_submit_btn");
+                    case 0x13://发布
+                        ob1 = this.webBrowser.Document.GetElementById("bd_post_submit_btn");
 
-                    if (ob1 == null) return;
-                    ob1.InvokeMember("click");
-                    js++;
-                    break;
+                        if (ob1 == null) return;
+                        ob1.InvokeMember("click");
+                        js++;
+                        break;
 
-                case 20://跳回类目选择页
-                    // Waits, tick after tick, for the success page and an idle browser. If the
-                    // submit fails, the run stays here until Stop.
-                    if (!this.webBrowser.Url.ToString().StartsWith("http://offer.china.alibaba.com/offer/post/post_success.htm"))
-                    {
-                        return;
-                    }
-                    if (this.webBrowser.IsBusy)
-                    {
-                        return;
-                    }
+                    case 20://跳回类目选择页
+                        // Waits, tick after tick, for the success page and an idle browser. If the
+                        // submit fails, the run stays here until Stop.
+                        if (!this.webBrowser.Url.ToString().StartsWith("http://offer.china.alibaba.com/offer/post/post_success.htm"))
+                        {
+                            return;
+                        }
+                        if (this.webBrowser.IsBusy)
+                        {
+                            return;
+                        }
 
 
-                    // The record is marked sent only after the success page appears, using the
-                    // current rowNum. rowNum is only advanced in the next step.
-                    this.sndadp.UpdateSend(int.Parse(this.tmptb[this.rowNum]["ID"].ToString()));//更新发布记录
-                    // The message counts from 1. For example, rowNum 0 of 5 rows reads
-                    // "成功发送第1个记录，共5个记录".
-                    this.txtErr.Text = "成功发送第" + (this.rowNum + 1).ToString() + "个记录，共" + this.tmptb.Count.ToString() + "个记录";
-                    // After the last row, timer2 stops and the interval goes back to 100 ms, so
-                    // the run ends.
-                    if (this.rowNum >= (this.tmptb.Count - 1))
-                    {
+                        // The record is marked sent only after the success page appears, using the
+                        // current rowNum. rowNum is only advanced in the next step.
+                        this.sndadp.UpdateSend(int.Parse(this.tmptb[this.rowNum]["ID"].ToString()));//更新发布记录
+                        // The message counts from 1. For example, rowNum 0 of 5 rows reads
+                        // "成功发送第1个记录，共5个记录".
+                        this.txtErr.Text = "成功发送第" + (this.rowNum + 1).ToString() + "个记录，共" + this.tmptb.Count.ToString() + "个记录";
+                        // After the last row, timer2 stops, the interval goes back to 100 ms and
+                        // Start is enabled again, so the run ends.
+                        if (this.rowNum >= (this.tmptb.Count - 1))
+                        {
+                            this.timer2.Enabled = false;
+                            this.timer2.Interval = 100;
+                            this.btnStart.Enabled = true;
+                            this.btnStop.Enabled = false;
+                        }
+                        else
+                        {
+                            this.webBrowser.Navigate("http://offer.china.alibaba.com/offer/post/choose_category.htm?tradeType=1");
+                            // The category page is given 2 seconds per tick to load before the next
+                            // step checks it.
+                            this.timer2.Interval = 0x7d0;
+                            js++;
+                        }
+                        break;
+
+                    case 21://选择类目页
+                        if (!this.webBrowser.Url.ToString().StartsWith("http://offer.china.alibaba.com/offer/post/choose_category.htm"))
+                        {
+                            return;
+                        }
+                        if (this.webBrowser.IsBusy)
+                        {
+                            return;
+                        }
+                        // Picks the category with a real click. timer2 then hands back to timer1,
+                        // which waits for the listing form and restarts the sequence at js 1 for the
+                        // next row.
+                        clickFun2(new Point(int.Parse(this.abstb.Rows[25]["x"].ToString()), int.Parse(this.abstb.Rows[25]["y"].ToString())));
                         this.timer2.Enabled = false;
                         this.timer2.Interval = 100;
-                    }
-                    else
-                    {
-                        this.webBrowser.Navigate("http://offer.china.alibaba.com/offer/post/choose_category.htm?tradeType=1");
-                        // The category page is given 2 seconds per tick to load before the next
-                        // step checks it.
-                        this.timer2.Interval = 0x7d0;
+                        this.rowNum++;
+                        this.timer1.Enabled = true;
                         js++;
-                    }
-                    break;
-
-                case 21://选择类目页
-                    if (!this.webBrowser.Url.ToString().StartsWith("http://offer.china.alibaba.com/offer/post/choose_category.htm"))
-                    {
-                        return;
-                    }
-                    if (this.webBrowser.IsBusy)
-                    {
-                        return;
-                    }
-                    // Picks the category with a real click. timer2 then hands back to timer1,
-                    // which waits for the listing form and restarts the sequence at js 1 for the
-                    // next row.
-                    clickFun2(new Point(int.Parse(this.abstb.Rows[25]["x"].ToString()), int.Parse(this.abstb.Rows[25]["y"].ToString())));
-                    this.timer2.Enabled = false;
-                    this.timer2.Interval = 100;
-                    this.rowNum++;
-                    this.timer1.Enabled = true;
-                    js++;
-                    break;
+                        break;
+                }
+            }
+            catch (Exception t)
+            {
+                // A failed step would fail again on every tick, so the run ends as with Stop.
+                txtErr.Text = t.Message;
+                this.btnStop_Click(sender, e);
             }
         }
         #endregion
