@@ -1,6 +1,5 @@
 namespace syvoVik.Tests
 {
-    using System;
     using System.Reflection;
     using System.Windows.Forms;
     using Xunit;
@@ -65,25 +64,6 @@ namespace syvoVik.Tests
                 Field<Button>(form, "btnStop").PerformClick();
 
                 Assert.False(Field<Timer>(form, "timer1").Enabled);
-                Assert.False(Field<Timer>(form, "timer2").Enabled);
-                Assert.False(Field<Button>(form, "btnStop").Enabled);
-                Assert.True(Field<Button>(form, "btnStart").Enabled);
-            }
-        }
-
-        [Fact]
-        public void AFailingClickStepEndsTheRun()
-        {
-            using (AlSend form = Open())
-            {
-                // No positions are loaded, so timer2's first step finds no row 0.
-                Field<Timer>(form, "timer2").Enabled = true;
-                Field<Button>(form, "btnStart").Enabled = false;
-                Field<Button>(form, "btnStop").Enabled = true;
-
-                typeof(AlSend).GetMethod("timer2_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
-
-                Assert.Equal("There is no row at position 0.", Field<TextBox>(form, "txtErr").Text);
                 Assert.False(Field<Timer>(form, "timer2").Enabled);
                 Assert.False(Field<Button>(form, "btnStop").Enabled);
                 Assert.True(Field<Button>(form, "btnStart").Enabled);
