@@ -33,7 +33,7 @@ namespace syvoVik
         private Button btnStart;
         private Button btnStop;
         private string gethtml = "";
-        private nint handle;
+        private IntPtr handle;
         private int js = 1;
         private belvaroDataSet.ScreenAbsDataTable abstb = new belvaroDataSet.ScreenAbsDataTable();
         private belvaroDataSetTableAdapters.ScreenClassTableAdapter classadp = new belvaroDataSetTableAdapters.ScreenClassTableAdapter();
@@ -53,11 +53,11 @@ namespace syvoVik
         private WebBrowser webBrowser;
 
         [DllImport("user32.dll", SetLastError=true)]
-        private static extern nint FindWindowEx(nint hWnd1, nint hWnd2, string lpsz1, string lpsz2);
+        private static extern IntPtr FindWindowEx(IntPtr hWnd1, IntPtr hWnd2, string lpsz1, string lpsz2);
         [DllImport("user32.dll", CharSet=CharSet.Auto)]
-        private static extern nint SendMessage(nint hWnd, uint Msg, nint wParam, nint lParam);
+        private static extern IntPtr SendMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
         [DllImport("user32.dll", CharSet=CharSet.Auto)]
-        private static extern nint PostMessage(nint hWnd, uint Msg, nint wParam, nint lParam);
+        private static extern IntPtr PostMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
 
         [DllImport("User32.dll")]
         private static extern bool SetCursorPos(int X, int Y);
@@ -65,9 +65,9 @@ namespace syvoVik
         [DllImport("user32.dll", EntryPoint = "mouse_event", CallingConvention = CallingConvention.Winapi)]
         private static extern void mouse_event(MouseEventFlag flags, int dx, int dy, uint data, UIntPtr extraInfo);
         [DllImport("user32.dll", SetLastError=true)]
-        static extern void SetForegroundWindow(nint hwnd);
+        static extern void SetForegroundWindow(IntPtr hwnd);
         [DllImport("user32.dll", SetLastError=true)]
-        private static extern nint GetWindow(nint hWnd, uint uCmd);
+        private static extern IntPtr GetWindow(IntPtr hWnd, uint uCmd);
 
         [Flags]
         private enum MouseEventFlag : uint
@@ -211,8 +211,8 @@ namespace syvoVik
             this.handle = FindWindowEx(this.handle, IntPtr.Zero, "Internet Explorer_Server", null);
             // lParam packs y into the high word and x into the low word. For example, (120, 300)
             // gives 300 << 16 | 120 = 0x012C0078, so each coordinate must fit in 16 bits.
-            nint lParam = (nint)((y << 0x10) | x);
-            nint wParam = IntPtr.Zero;
+            IntPtr lParam = (IntPtr)((y << 0x10) | x);
+            IntPtr wParam = IntPtr.Zero;
             // 0x201 and 0x202 are WM_LBUTTONDOWN and WM_LBUTTONUP, sent as a press followed by a
             // release.
             SendMessage(this.handle, 0x201, wParam, lParam);
