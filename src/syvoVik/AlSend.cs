@@ -23,7 +23,7 @@ namespace syvoVik
         /// <summary>
         /// Interval of timer1 in milliseconds (1000), so the page state is polled once a second.
         /// </summary>
-        private const int jige = 0x3e8;
+        private const int jige = 1000;
         private const int WM_PASTE = 770;
         private const int WM_CUT = 768;
         private const int WM_COPY = 769;
@@ -211,7 +211,7 @@ namespace syvoVik
             this.handle = FindWindowEx(this.handle, IntPtr.Zero, "Internet Explorer_Server", null);
             // lParam packs y into the high word and x into the low word. For example, (120, 300)
             // gives 300 << 16 | 120 = 0x012C0078, so each coordinate must fit in 16 bits.
-            IntPtr lParam = (IntPtr)((y << 0x10) | x);
+            IntPtr lParam = (IntPtr)((y << 16) | x);
             IntPtr wParam = IntPtr.Zero;
             // 0x201 and 0x202 are WM_LBUTTONDOWN and WM_LBUTTONUP, sent as a press followed by a
             // release.
@@ -434,7 +434,7 @@ namespace syvoVik
             this.btnStop.Location = new System.Drawing.Point(55, 5);
             this.btnStop.Name = "btnStop";
             this.btnStop.Size = new System.Drawing.Size(46, 22);
-            this.btnStop.TabIndex = 0x20;
+            this.btnStop.TabIndex = 32;
             this.btnStop.Text = "停止";
             this.btnStop.UseVisualStyleBackColor = true;
             this.btnStop.Click += new System.EventHandler(this.btnStop_Click);
@@ -444,7 +444,7 @@ namespace syvoVik
             this.btnStart.Location = new System.Drawing.Point(3, 5);
             this.btnStart.Name = "btnStart";
             this.btnStart.Size = new System.Drawing.Size(46, 22);
-            this.btnStart.TabIndex = 0x1f;
+            this.btnStart.TabIndex = 31;
             this.btnStart.Text = "开始";
             this.btnStart.UseVisualStyleBackColor = true;
             this.btnStart.Click += new System.EventHandler(this.btnStart_Click);
@@ -459,7 +459,7 @@ namespace syvoVik
             this.txtUrl.Location = new System.Drawing.Point(290, 5);
             this.txtUrl.Name = "txtUrl";
             this.txtUrl.Size = new System.Drawing.Size(403, 21);
-            this.txtUrl.TabIndex = 0x21;
+            this.txtUrl.TabIndex = 33;
             this.txtUrl.DoubleClick += new System.EventHandler(this.txtUrl_DoubleClick);
             // 
             // btnForward
@@ -467,7 +467,7 @@ namespace syvoVik
             this.btnForward.Location = new System.Drawing.Point(238, 5);
             this.btnForward.Name = "btnForward";
             this.btnForward.Size = new System.Drawing.Size(46, 22);
-            this.btnForward.TabIndex = 0x23;
+            this.btnForward.TabIndex = 35;
             this.btnForward.Text = "前进";
             this.btnForward.UseVisualStyleBackColor = true;
             this.btnForward.Click += new System.EventHandler(this.btnForward_Click);
@@ -477,7 +477,7 @@ namespace syvoVik
             this.btnBack.Location = new System.Drawing.Point(186, 5);
             this.btnBack.Name = "btnBack";
             this.btnBack.Size = new System.Drawing.Size(46, 22);
-            this.btnBack.TabIndex = 0x22;
+            this.btnBack.TabIndex = 34;
             this.btnBack.Text = "后退";
             this.btnBack.UseVisualStyleBackColor = true;
             this.btnBack.Click += new System.EventHandler(this.btnBack_Click);
@@ -487,7 +487,7 @@ namespace syvoVik
             this.btnRefresh.Location = new System.Drawing.Point(118, 5);
             this.btnRefresh.Name = "btnRefresh";
             this.btnRefresh.Size = new System.Drawing.Size(46, 22);
-            this.btnRefresh.TabIndex = 0x24;
+            this.btnRefresh.TabIndex = 36;
             this.btnRefresh.Text = "刷新";
             this.btnRefresh.UseVisualStyleBackColor = true;
             this.btnRefresh.Click += new System.EventHandler(this.btnRefresh_Click);
@@ -499,7 +499,7 @@ namespace syvoVik
             this.txtErr.Name = "txtErr";
             this.txtErr.ReadOnly = true;
             this.txtErr.Size = new System.Drawing.Size(239, 14);
-            this.txtErr.TabIndex = 0x25;
+            this.txtErr.TabIndex = 37;
             // 
             // timer2
             // 
@@ -511,7 +511,7 @@ namespace syvoVik
             this.ckAbs.Location = new System.Drawing.Point(1002, 7);
             this.ckAbs.Name = "ckAbs";
             this.ckAbs.Size = new System.Drawing.Size(84, 16);
-            this.ckAbs.TabIndex = 0x26;
+            this.ckAbs.TabIndex = 38;
             this.ckAbs.Text = "设定分辨率";
             this.ckAbs.UseVisualStyleBackColor = true;
             // 
@@ -520,7 +520,7 @@ namespace syvoVik
             this.btn1.Location = new System.Drawing.Point(944, 3);
             this.btn1.Name = "btn1";
             this.btn1.Size = new System.Drawing.Size(23, 22);
-            this.btn1.TabIndex = 0x27;
+            this.btn1.TabIndex = 39;
             this.btn1.Text = "1";
             this.btn1.UseVisualStyleBackColor = true;
             this.btn1.Click += new System.EventHandler(this.btn1_Click);
@@ -696,13 +696,13 @@ namespace syvoVik
                         js++;
                         break;
 
-                    case 0x10:
+                    case 16:
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[22]["x"].ToString()), int.Parse(this.abstb.Rows[22]["y"].ToString())));
                         this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["gonglv"].ToString();
                         js++;
                         break;
 
-                    case 0x11:
+                    case 17:
                         // The content area is scrolled into view first, because the next stored points
                         // belong to the page in that scrolled position.
                         ob = this.webBrowser.Document.GetElementById("offer-content");
@@ -712,7 +712,7 @@ namespace syvoVik
                         js++;
                         break;
 
-                    case 0x12://产品详情
+                    case 18://产品详情
                         ob = this.webBrowser.Document.GetElementById("offer-content");
                         if (ob == null) return;
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[24]["x"].ToString()), int.Parse(this.abstb.Rows[24]["y"].ToString())));
@@ -720,7 +720,7 @@ namespace syvoVik
                         js++;
                         break;
 
-                    case 0x13://发布
+                    case 19://发布
                         ob1 = this.webBrowser.Document.GetElementById("bd_post_submit_btn");
 
                         if (ob1 == null) return;
@@ -761,7 +761,7 @@ namespace syvoVik
                             this.webBrowser.Navigate("http://offer.china.alibaba.com/offer/post/choose_category.htm?tradeType=1");
                             // The category page is given 2 seconds per tick to load before the next
                             // step checks it.
-                            this.timer2.Interval = 0x7d0;
+                            this.timer2.Interval = 2000;
                             js++;
                         }
                         break;
