@@ -21,9 +21,9 @@ namespace syvoVik
         private CheckBox ckAbs;
         private IContainer components = null;
         /// <summary>
-        /// Interval of timer1 in milliseconds (1000), so the page state is polled once a second.
+        /// Interval of timer1 in milliseconds, so the page state is polled once a second.
         /// </summary>
-        private const int jige = 1000;
+        private const int timer1Interval = 1000;
         private const int WM_PASTE = 770;
         private const int WM_CUT = 768;
         private const int WM_COPY = 769;
@@ -34,7 +34,7 @@ namespace syvoVik
         private Button btnStop;
         private string gethtml = "";
         private IntPtr handle;
-        private int js = 1;
+        private int step = 1;
         private belvaroDataSet.ScreenAbsDataTable abstb = new belvaroDataSet.ScreenAbsDataTable();
         private belvaroDataSetTableAdapters.ScreenClassTableAdapter classadp = new belvaroDataSetTableAdapters.ScreenClassTableAdapter();
         private belvaroDataSetTableAdapters.ScreenAbsTableAdapter absadp = new belvaroDataSetTableAdapters.ScreenAbsTableAdapter();
@@ -367,10 +367,10 @@ namespace syvoVik
                     // points in timer2 were recorded against.
                     obTitle.ScrollIntoView(true);
 
-                    // js must be reset before timer2 starts so the click sequence begins at its
+                    // step must be reset before timer2 starts so the click sequence begins at its
                     // first step. Disabling timer1 keeps it from refilling the form while timer2
                     // works.
-                    js = 1;
+                    step = 1;
                     this.timer2.Enabled = true;
                     this.timer1.Enabled = false;
                     return;
@@ -451,7 +451,7 @@ namespace syvoVik
             // 
             // timer1
             // 
-            this.timer1.Interval = jige;
+            this.timer1.Interval = timer1Interval;
             this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
             // 
             // txtUrl
@@ -577,129 +577,129 @@ namespace syvoVik
             // then a text box is clicked and filled.
             try
             {
-                switch (js)
+                switch (step)
                 {
                     case 1:
                         // Position rows are used by index 0 to 25, so the table for each resolution
                         // must have at least 26 rows in the order these steps expect.
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[0]["x"].ToString()), int.Parse(this.abstb.Rows[0]["y"].ToString())));
-                        js++;
+                        step++;
                         break;
 
                     case 2:
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[1]["x"].ToString()), int.Parse(this.abstb.Rows[1]["y"].ToString())));
-                        js = 222;
+                        step = 222;
                         break;
                     case 222:
                         clickFun2(new Point(int.Parse(this.abstb.Rows[2]["x"].ToString()), int.Parse(this.abstb.Rows[2]["y"].ToString())));
-                        js = 223;
+                        step = 223;
                         break;
                     case 223:
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[3]["x"].ToString()), int.Parse(this.abstb.Rows[3]["y"].ToString())));
                         // ActiveElement is whatever the click just focused, so the stored point must
                         // land on the field meant to get this text.
                         this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["pingpai"].ToString();//品牌
-                        js = 3;
+                        step = 3;
                         break;
 
                     case 3:
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[4]["x"].ToString()), int.Parse(this.abstb.Rows[4]["y"].ToString())));
                         this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["xinghao"].ToString();
-                        js++;
+                        step++;
                         break;
 
                     case 4:
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[5]["x"].ToString()), int.Parse(this.abstb.Rows[5]["y"].ToString())));
                         this.webBrowser.Document.ActiveElement.SetAttribute("value", "全新");
-                        js++;
+                        step++;
                         break;
 
                     case 5:
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[6]["x"].ToString()), int.Parse(this.abstb.Rows[6]["y"].ToString())));
-                        js = 555;
+                        step = 555;
                         break;
                     case 555:
                         clickFun2(new Point(int.Parse(this.abstb[7]["x"].ToString()), int.Parse(this.abstb[7]["y"].ToString())));
-                        js = 556;
+                        step = 556;
                         break;
                     case 556:
                         clickFun(new Point(int.Parse(this.abstb[8]["x"].ToString()), int.Parse(this.abstb[8]["y"].ToString())));
                         this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["leixing"].ToString();
-                        js = 6;
+                        step = 6;
                         break;
 
                     case 6:
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[9]["x"].ToString()), int.Parse(this.abstb.Rows[9]["y"].ToString())));
-                        js = 666;
+                        step = 666;
                         break;
                     case 666:
                         clickFun2(new Point(int.Parse(this.abstb[10]["x"].ToString()), int.Parse(this.abstb[10]["y"].ToString())));
-                        js = 667;
+                        step = 667;
                         break;
                     case 667:
                         clickFun(new Point(int.Parse(this.abstb[11]["x"].ToString()), int.Parse(this.abstb[11]["y"].ToString())));
                         this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["swcl"].ToString();
-                        js = 7;
+                        step = 7;
                         break;
                     case 7:
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[12]["x"].ToString()), int.Parse(this.abstb.Rows[12]["y"].ToString())));
-                        js = 777;
+                        step = 777;
                         break;
                     case 777:
                         clickFun2(new Point(int.Parse(this.abstb[13]["x"].ToString()), int.Parse(this.abstb[13]["y"].ToString())));
-                        js = 778;
+                        step = 778;
                         break;
                     case 778:
                         clickFun(new Point(int.Parse(this.abstb[14]["x"].ToString()), int.Parse(this.abstb[14]["y"].ToString())));
                         this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["wlydgj"].ToString();
-                        js = 8;
+                        step = 8;
                         break;
                     case 8://别名
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[15]["x"].ToString()), int.Parse(this.abstb.Rows[15]["y"].ToString())));
                         this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["bieming"].ToString();
-                        js++;
+                        step++;
                         break;
 
                     case 9:
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[16]["x"].ToString()), int.Parse(this.abstb.Rows[16]["y"].ToString())));
                         this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["yt"].ToString();
-                        js = 11;
+                        step = 11;
                         break;
                     case 11:
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[17]["x"].ToString()), int.Parse(this.abstb.Rows[17]["y"].ToString())));
                         this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["smcs"].ToString();
 
-                        js++;
+                        step++;
                         break;
 
                     case 12:
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[18]["x"].ToString()), int.Parse(this.abstb.Rows[18]["y"].ToString())));
                         this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["smcd"].ToString();
-                        js++;
+                        step++;
                         break;
 
                     case 13:
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[19]["x"].ToString()), int.Parse(this.abstb.Rows[19]["y"].ToString())));
                         this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["skcc"].ToString();
-                        js++;
+                        step++;
                         break;
 
                     case 14:
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[20]["x"].ToString()), int.Parse(this.abstb.Rows[20]["y"].ToString())));
                         this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["zdrld"].ToString();
-                        js++;
+                        step++;
                         break;
 
                     case 15:
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[21]["x"].ToString()), int.Parse(this.abstb.Rows[21]["y"].ToString())));
                         this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["zhongl"].ToString();
-                        js++;
+                        step++;
                         break;
 
                     case 16:
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[22]["x"].ToString()), int.Parse(this.abstb.Rows[22]["y"].ToString())));
                         this.webBrowser.Document.ActiveElement.InnerText = this.tmptb[this.rowNum]["gonglv"].ToString();
-                        js++;
+                        step++;
                         break;
 
                     case 17:
@@ -709,7 +709,7 @@ namespace syvoVik
                         if (ob == null) return;
                         ob.ScrollIntoView(true);
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[23]["x"].ToString()), int.Parse(this.abstb.Rows[23]["y"].ToString())));
-                        js++;
+                        step++;
                         break;
 
                     case 18://产品详情
@@ -717,7 +717,7 @@ namespace syvoVik
                         if (ob == null) return;
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[24]["x"].ToString()), int.Parse(this.abstb.Rows[24]["y"].ToString())));
                         ob.SetAttribute("InnerText", this.tmptb[this.rowNum]["mcontent"].ToString().Replace("%key1%", this.tmptb[this.rowNum]["keyvalue"].ToString()));
-                        js++;
+                        step++;
                         break;
 
                     case 19://发布
@@ -725,7 +725,7 @@ namespace syvoVik
 
                         if (ob1 == null) return;
                         ob1.InvokeMember("click");
-                        js++;
+                        step++;
                         break;
 
                     case 20://跳回类目选择页
@@ -762,7 +762,7 @@ namespace syvoVik
                             // The category page is given 2 seconds per tick to load before the next
                             // step checks it.
                             this.timer2.Interval = 2000;
-                            js++;
+                            step++;
                         }
                         break;
 
@@ -776,14 +776,14 @@ namespace syvoVik
                             return;
                         }
                         // Picks the category with a real click. timer2 then hands back to timer1,
-                        // which waits for the listing form and restarts the sequence at js 1 for the
+                        // which waits for the listing form and restarts the sequence at step 1 for the
                         // next row.
                         clickFun2(new Point(int.Parse(this.abstb.Rows[25]["x"].ToString()), int.Parse(this.abstb.Rows[25]["y"].ToString())));
                         this.timer2.Enabled = false;
                         this.timer2.Interval = 100;
                         this.rowNum++;
                         this.timer1.Enabled = true;
-                        js++;
+                        step++;
                         break;
                 }
             }
