@@ -169,7 +169,7 @@ namespace syvoVik
                 {
                     // With no pending rows, Start never navigates and never enables a timer.
                     this.rowNum = 0;
-                    this.webBrowser.Navigate(new Uri("https://login.taobao.com/member/login.jhtml?style=b2b&amp;from=b2b&amp;full_redirect=true&amp;redirect_url=http%3A%2F%2Floginchina.alibaba.com%2Fmember%2Fjump.htm%3Ftarget%3Dhttp%253A%252F%252Floginchina.alibaba.com%252Fmember%252FmarketSigninJump.htm%253FDone%253Dhttp%25253A%25252F%25252Foffer.china.alibaba.com%25252Foffer%25252Fpost%25252Fchoose_category.htm%25253FfromWhere%25253D&amp;reg=http%3A%2F%2Fchina.alibaba.com%2Fmember%2Fjoin.htm%3Flead%3Dhttp%253A%252F%252Foffer.china.alibaba.com%252Foffer%252Fpost%252Fchoose_category.htm%253FfromWhere%253D%26leadUrl%3Dhttp%253A%252F%252Foffer.china.alibaba.com%252Foffer%252Fpost%252Fchoose_category.htm%253FfromWhere%253D%26tracelog%3Dnotracelog_s_reg"));
+                    this.webBrowser.Navigate(new Uri(url));
                     this.timer1.Enabled = true;
                     this.btnStop.Enabled = true;
                     this.btnStart.Enabled = false;
@@ -181,7 +181,7 @@ namespace syvoVik
             }
             else
             {
-                this.webBrowser.Navigate(new Uri("https://login.taobao.com/member/login.jhtml?style=b2b&amp;from=b2b&amp;full_redirect=true&amp;redirect_url=http%3A%2F%2Floginchina.alibaba.com%2Fmember%2Fjump.htm%3Ftarget%3Dhttp%253A%252F%252Floginchina.alibaba.com%252Fmember%252FmarketSigninJump.htm%253FDone%253Dhttp%25253A%25252F%25252Foffer.china.alibaba.com%25252Foffer%25252Fpost%25252Fchoose_category.htm%25253FfromWhere%25253D&amp;reg=http%3A%2F%2Fchina.alibaba.com%2Fmember%2Fjoin.htm%3Flead%3Dhttp%253A%252F%252Foffer.china.alibaba.com%252Foffer%252Fpost%252Fchoose_category.htm%253FfromWhere%253D%26leadUrl%3Dhttp%253A%252F%252Foffer.china.alibaba.com%252Foffer%252Fpost%252Fchoose_category.htm%253FfromWhere%253D%26tracelog%3Dnotracelog_s_reg"));
+                this.webBrowser.Navigate(new Uri(url));
             }
         }
         
