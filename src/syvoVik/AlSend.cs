@@ -147,12 +147,10 @@ namespace syvoVik
                 // The resolution key is "width*height" of the primary screen, for example
                 // "1366*768". The stored click positions only hold for that resolution, so a
                 // missing key stops the run.
-                int? m = classadp.ScalarQueryByClass(Screen.PrimaryScreen.Bounds.Width + "*" + Screen.PrimaryScreen.Bounds.Height);
-                int abs;
-                if (m != null)
+                int? classID = classadp.ScalarQueryByClass(Screen.PrimaryScreen.Bounds.Width + "*" + Screen.PrimaryScreen.Bounds.Height);
+                if (classID != null)
                 {
-                    abs = int.Parse(m.ToString());
-                    this.absadp.FillBy(abstb, abs);
+                    this.absadp.FillBy(abstb, classID.Value);
                 }
                 else
                 {
@@ -288,7 +286,7 @@ namespace syvoVik
 
                 // Substring throws when the URL is shorter than the prefix. The catch below only
                 // shows the message, and the next tick tries again.
-                if (s.ToString().Substring(0, "https://login.taobao.com/".Length) == "https://login.taobao.com/")
+                if (s.Substring(0, "https://login.taobao.com/".Length) == "https://login.taobao.com/")
                 {
                     HtmlElement ob = this.webBrowser.Document.GetElementById("J_UserName");
                     HtmlElement ob1 = this.webBrowser.Document.GetElementById("J_Pwd");
@@ -301,7 +299,7 @@ namespace syvoVik
                 }
 
                 // Landing on this page after login leads straight to the listing form.
-                if (s.ToString().Substring(0, "http://i.taobao.com/my_taobao.htm".Length) == "http://i.taobao.com/my_taobao.htm")
+                if (s.Substring(0, "http://i.taobao.com/my_taobao.htm".Length) == "http://i.taobao.com/my_taobao.htm")
                 {
                     this.webBrowser.Navigate(new Uri("http://offer.china.alibaba.com/offer/post/fill_product_info.htm"));
                     return;
@@ -310,7 +308,7 @@ namespace syvoVik
                 HtmlElement ob2;
                 // The match must be exact, so any query string on the form URL keeps this branch
                 // from running.
-                if (s.ToString() == "http://offer.china.alibaba.com/offer/post/fill_product_info.htm")
+                if (s == "http://offer.china.alibaba.com/offer/post/fill_product_info.htm")
                 {
                     HtmlElement obTitle = this.webBrowser.Document.All["subject"];
                     if (obTitle == null) return;
