@@ -288,13 +288,13 @@ namespace syvoVik
                 // shows the message, and the next tick tries again.
                 if (s.Substring(0, "https://login.taobao.com/".Length) == "https://login.taobao.com/")
                 {
-                    HtmlElement ob = this.webBrowser.Document.GetElementById("J_UserName");
-                    HtmlElement ob1 = this.webBrowser.Document.GetElementById("J_Pwd");
+                    HtmlElement obUserName = this.webBrowser.Document.GetElementById("J_UserName");
+                    HtmlElement obPwd = this.webBrowser.Document.GetElementById("J_Pwd");
                     // Only the values are filled, on every tick. Nothing here submits the login,
                     // so this loop waits until the URL changes.
-                    if (ob == null || ob1 == null) return;
-                    ob.SetAttribute("value", this.uname);
-                    ob1.SetAttribute("value", this.pw);
+                    if (obUserName == null || obPwd == null) return;
+                    obUserName.SetAttribute("value", this.uname);
+                    obPwd.SetAttribute("value", this.pw);
                     return;
                 }
 
@@ -316,9 +316,9 @@ namespace syvoVik
                     // element below returns early, and the next tick starts filling again from the
                     // title, so repeating these steps is harmless.
                     obTitle.SetAttribute("value", this.tmptb[this.rowNum]["mtitle"].ToString().Replace("%key1%", this.tmptb[this.rowNum]["keyvalue"].ToString()));//标题
-                    HtmlElement obinnot = this.webBrowser.Document.GetElementById("online-y");
-                    if (obinnot == null) return;
-                    obinnot.InvokeMember("click");
+                    HtmlElement obOnline = this.webBrowser.Document.GetElementById("online-y");
+                    if (obOnline == null) return;
+                    obOnline.InvokeMember("click");
 
                     ob2 = this.webBrowser.Document.All["feature1459"];
                     if (ob2 == null) return;
@@ -567,8 +567,8 @@ namespace syvoVik
         /// <param name="e"></param>
         private void timer2_Tick(object sender, EventArgs e)
         {
-            HtmlElement ob;
-            HtmlElement ob1;
+            HtmlElement obContent;
+            HtmlElement obSubmit;
             // Each tick runs one step and sets the next one. The order is 1, 2, 222, 223, 3, 4, 5,
             // 555, 556, 6, 666, 667, 7, 777, 778, 8, 9, 11 to 19, 20, 21; 10 is never used. A
             // dropdown is usually opened with clickFun, an option is picked with clickFun2, and
@@ -703,26 +703,26 @@ namespace syvoVik
                     case 17:
                         // The content area is scrolled into view first, because the next stored points
                         // belong to the page in that scrolled position.
-                        ob = this.webBrowser.Document.GetElementById("offer-content");
-                        if (ob == null) return;
-                        ob.ScrollIntoView(true);
+                        obContent = this.webBrowser.Document.GetElementById("offer-content");
+                        if (obContent == null) return;
+                        obContent.ScrollIntoView(true);
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[23]["x"].ToString()), int.Parse(this.abstb.Rows[23]["y"].ToString())));
                         step++;
                         break;
 
                     case 18://产品详情
-                        ob = this.webBrowser.Document.GetElementById("offer-content");
-                        if (ob == null) return;
+                        obContent = this.webBrowser.Document.GetElementById("offer-content");
+                        if (obContent == null) return;
                         this.clickFun(new Point(int.Parse(this.abstb.Rows[24]["x"].ToString()), int.Parse(this.abstb.Rows[24]["y"].ToString())));
-                        ob.SetAttribute("InnerText", this.tmptb[this.rowNum]["mcontent"].ToString().Replace("%key1%", this.tmptb[this.rowNum]["keyvalue"].ToString()));
+                        obContent.SetAttribute("InnerText", this.tmptb[this.rowNum]["mcontent"].ToString().Replace("%key1%", this.tmptb[this.rowNum]["keyvalue"].ToString()));
                         step++;
                         break;
 
                     case 19://发布
-                        ob1 = this.webBrowser.Document.GetElementById("bd_post_submit_btn");
+                        obSubmit = this.webBrowser.Document.GetElementById("bd_post_submit_btn");
 
-                        if (ob1 == null) return;
-                        ob1.InvokeMember("click");
+                        if (obSubmit == null) return;
+                        obSubmit.InvokeMember("click");
                         step++;
                         break;
 
