@@ -3,9 +3,7 @@ namespace syvoVik
     using System;
     using System.ComponentModel;
     using System.Drawing;
-    using System.Linq;
     using System.Runtime.InteropServices;
-    using System.Security.Cryptography;
     using System.Windows.Forms;
 
     /// <summary>
